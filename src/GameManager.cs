@@ -121,6 +121,7 @@ public class GameManager : MonoBehaviour {
 				} else if (PlayerData.Instance.EquipAcce == 1) { //コンボ
 					// Used in ComboPlus as the percent chance that a hit counts twice.
 					comboAcce = (int)PlayerData.Instance.AcceEffect [PlayerData.Instance.EquipAcce];
+					AcceEffect.SetActive (true);
 					AcceEffect.GetComponent<Text> ().text = "Double Combo +" + acces.sheets [1].list [PlayerData.Instance.AcceLevel [1]].EffectValue.ToString () + "%";
 				} else if (PlayerData.Instance.EquipAcce == 2) { //レア
 					AcceEffect.SetActive (true);
