@@ -17,7 +17,6 @@ namespace UnityEngine
         static readonly List<Object> doomed = new List<Object>();
         static readonly List<PendingEvent> events = new List<PendingEvent>();
         static readonly HashSet<long> touching = new HashSet<long>();
-        static readonly List<Action> frameHooks = new List<Action>();
         static string pendingScene;
         static bool building;
         static int frame;
@@ -184,9 +183,6 @@ namespace UnityEngine
             return ActiveObjects().SelectMany(go => go.components.ToArray()).OfType<MonoBehaviour>().Where(mb => mb.enabled && !mb.destroyed);
         }
 
-        /// <summary>Adds work the host wants done once a frame, after the scripts' Update.</summary>
-        public static void AddFrameHook(Action hook) { frameHooks.Add(hook); }
-
         /// <summary>One frame: Start, Update, physics, coroutines, tweens, animation events, then the end of the frame.</summary>
         public static void Frame()
         {
@@ -217,7 +213,6 @@ namespace UnityEngine
                 if (Live(p.animator.gameObject)) SendMessage(p.animator.gameObject, p.ev.method, p.ev.arg);
             }
             Renderer.CheckVisibility(ActiveObjects());
-            foreach (Action hook in frameHooks.ToList()) hook();
             Input.EndFrame();
             foreach (Routine r in routines.ToList())
                 if (r.endOfFrame) Resume(r);

@@ -45,7 +45,7 @@ namespace UnityEngine
             if (type == null || type == typeof(object) || type == typeof(Object) || type == typeof(ScriptableObject) || type == typeof(ValueType))
                 return Enumerable.Empty<FieldInfo>();
             return Fields(type.BaseType).Concat(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && Serializable(f.FieldType)));
+                .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType)));
         }
 
         static bool Serializable(Type t)

@@ -29,8 +29,7 @@ namespace UnityEngine.Events
             {
                 if (c.target == null) continue;
                 object arg = c.arg ?? dynamicArg;
-                if (c.target is GameObject go && c.method == "SetActive") go.SetActive((bool)arg);
-                else Engine.Call((Component)c.target, c.method, arg);
+                Engine.Call((Component)c.target, c.method, arg);
             }
         }
 
