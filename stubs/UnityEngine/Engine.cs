@@ -23,7 +23,7 @@ namespace UnityEngine
 
         /// <summary>Where the stand-ins print (sounds, logs, scene loads).</summary>
         public static Action<string> Output = Console.WriteLine;
-        /// <summary>Every line printed since the last ClearPrinted.</summary>
+        /// <summary>Every line printed; the host or a test may clear it.</summary>
         public static readonly List<string> Printed = new List<string>();
         public static string SceneName { get; private set; }
 
@@ -37,7 +37,6 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-        public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
         /// <summary>Destroys everything, kept objects too, and forgets pending work.</summary>
         public static void Reset()
@@ -156,7 +155,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a script method by name, as Unity sends its messages; false when there is none.</summary>
-        public static bool Call(Component c, string name, params object[] args)
+        internal static bool Call(Component c, string name, params object[] args)
         {
             MethodInfo m = Method(c.GetType(), name);
             if (m == null) return false;

@@ -145,7 +145,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentT; } }
         public Transform root { get { return parentT == null ? this : parentT.root; } }
-        public int childCount { get { return children.Count; } }
 
         public Vector3 position
         {

@@ -45,7 +45,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
             InvokePersistent(null);
@@ -77,7 +76,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text;
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
