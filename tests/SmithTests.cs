@@ -144,6 +144,18 @@ public class SmithTests : Play
     }
 
     [Fact]
+    public void AtLevelThirtyFinishingGivesNoExp()
+    {
+        PlayerData.Instance.Level = 30;
+        Open();
+        Forge(1, 0);
+        Click("FinishSmith");
+        Engine.Run(2f);
+        Assert.Equal(0, PlayerData.Instance.Exp);
+        Assert.Null(Engine.Find("TextViewExp"));
+    }
+
+    [Fact]
     public void ExpCarriesOverTwoLevelsAndAnnouncesTheNewStage()
     {
         SmithItemData.Param sword = Make.Data<SmithItemData>().sheets[0].list[0];
