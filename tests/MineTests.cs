@@ -120,6 +120,9 @@ public class MineTests : Play
         Engine.Run(2.1f);
         Assert.Equal(0f, Combo.alpha);
         Assert.Equal(300f, Combo.fontSize);
+        spot = NextShadow().transform.position;
+        Engine.Tap(spot.x, spot.y);
+        Assert.Equal("1 Combo!", Combo.text);
     }
 
     [Fact]
