@@ -69,11 +69,6 @@ public static class Make
         return s;
     }
 
-    public static T With<T>(GameObject go) where T : Component, new()
-    {
-        return go.AddComponent<T>();
-    }
-
     /// <summary>Every scene's camera (tag MainCamera, ScreenResizer) and SoundManager with its blank clips.</summary>
     public static void CameraAndSound()
     {

@@ -75,7 +75,7 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> running = new List<Tween>();
 
-        static T Run<T>(T t) where T : Tween { running.Add(t); return t; }
+        internal static T Run<T>(T t) where T : Tween { running.Add(t); return t; }
 
         public static Sequence Sequence() { return Run(new Sequence()); }
 
@@ -136,8 +136,7 @@ namespace DG.Tweening
             Tweener tween = null;
             tween = new Tweener(duration, () => { from = target.position; to = tween.relative ? from + endValue : endValue; },
                 p => target.position = from + (to - from) * p);
-            DOTween.running.Add(tween);
-            return tween;
+            return DOTween.Run(tween);
         }
     }
 }

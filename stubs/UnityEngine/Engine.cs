@@ -101,7 +101,7 @@ namespace UnityEngine
                 foreach (GameObject x in Walk(child.gameObject)) yield return x;
         }
 
-        static IEnumerable<GameObject> ActiveObjects()
+        internal static IEnumerable<GameObject> ActiveObjects()
         {
             return objects.ToArray().Where(go => Live(go) && go.activeInHierarchy);
         }

@@ -60,7 +60,7 @@ namespace UnityEngine
     {
         static IEnumerable<Collider2D> Colliders()
         {
-            return Engine.Hierarchy().Where(go => go.activeInHierarchy)
+            return Engine.ActiveObjects()
                 .SelectMany(go => go.components.OfType<Collider2D>()).Where(c => c.enabled && !c.destroyed);
         }
 
@@ -74,7 +74,7 @@ namespace UnityEngine
         // overlap in which one side has a Rigidbody2D.
         internal static void Step(HashSet<long> touching)
         {
-            foreach (GameObject go in Engine.Hierarchy().Where(g => g.activeInHierarchy).ToList())
+            foreach (GameObject go in Engine.ActiveObjects())
             {
                 Rigidbody2D body = go.GetComponent<Rigidbody2D>();
                 if (body != null) go.transform.position = go.transform.position + (Vector3)(body.velocity * Time.deltaTime);
