@@ -98,9 +98,9 @@ public static partial class Scenes
         GameObject detail = DetailPrefab();
         dialogs.detail = detail;
         dialogs.havingItem = ListDialog("havingItem", mask, out GameObject list);
-        ItemList(list, ItemEntry(items, stages, detail, false));
+        ItemList(list, ItemEntry(items, stages, detail, mask, false));
         dialogs.smithPanel = ListDialog("smithPanel", mask, out list);
-        ItemList(list, ItemEntry(items, stages, detail, true));
+        ItemList(list, ItemEntry(items, stages, detail, mask, true));
         dialogs.RumorPanel = ListDialog("RumorPanel", mask, out list);
         RumorManager rumors = list.AddComponent<RumorManager>();
         rumors.rumor = Make.Data<RumorData>();
@@ -113,7 +113,8 @@ public static partial class Scenes
         Make.Image("icon", equip.PrefabAcce);
         Make.Text("name", equip.PrefabAcce);
         Make.Text("effect", equip.PrefabAcce);
-        Make.UI("PushAcceButton", equip.PrefabAcce).AddComponent<Button>();
+        // PushAcceButton closes the dialog itself, so the mask closes with it.
+        Make.UI("PushAcceButton", equip.PrefabAcce).AddComponent<Button>().onClick.AddPersistentListener(mask, "CloseMask");
         dialogs.ZukanPanel = ListDialog("ZukanPanel", mask, out list);
         ZukanManager zukan = list.AddComponent<ZukanManager>();
         zukan.items = items;
@@ -164,12 +165,17 @@ public static partial class Scenes
     }
 
     /// <summary>An owned-item entry: icon, name, count; it opens the details, or fills a smith slot.</summary>
-    static GameObject ItemEntry(Items items, StageData stages, GameObject detail, bool forSmith)
+    static GameObject ItemEntry(Items items, StageData stages, GameObject detail, ScaleChanger mask, bool forSmith)
     {
         GameObject entry = Engine.Prefab("ItemPrefab");
         ItemDetail view = Detail(entry, items, stages, detail);
         Button button = entry.AddComponent<Button>();
-        if (forSmith) button.onClick.AddPersistentListener(entry.AddComponent<MatelButton>(), "SelectMatel");
+        if (forSmith)
+        {
+            // SelectMatel closes the dialog itself, so the mask closes with it.
+            button.onClick.AddPersistentListener(entry.AddComponent<MatelButton>(), "SelectMatel");
+            button.onClick.AddPersistentListener(mask, "CloseMask");
+        }
         else button.onClick.AddPersistentListener(view, "ViewDetail");
         Make.Image("icon", entry);
         Make.Text("name", entry);
@@ -290,7 +296,7 @@ public static partial class Scenes
 
         // ----- accessories -----
         Make.Button(kyoka, smith, "CategoryChange", "power");
-        Make.Button(kyoka, smith, "CategoryChange", "acce").onClick.AddPersistentListener(smith, "AccessarySet", 0);
+        Make.Button(kyoka, smith, "CategoryChange", "acce").onClick.AddPersistentListener(smith, "PageMove", 0);
         smith.AttackSubject = kyoka.transform.GetChild(1).gameObject;
         smith.AcceSubject = Make.UI("AcceSubject", kyoka, false);
         for (int i = 0; i < smith.AcceImages.Length; i++)

@@ -72,10 +72,10 @@ public static class Program
             default:
                 return Usage;
         }
-        string scene = Engine.SceneName;
+        int loads = Engine.Loads;
         Engine.Frame();
         // A scene loaded by this frame gets its first frame too, as the player shows it.
-        if (Engine.SceneName != scene) Engine.Frame();
+        if (Engine.Loads != loads) Engine.Frame();
         return message;
     }
 

@@ -476,7 +476,7 @@ public class GameManager : MonoBehaviour {
 			ClearParticle.GetComponent<ParticleSystem> ().Play ();
 			TextGame.SetActive (true);
 			yield return new WaitForSeconds (2f);
-			CheckExp (0);
+			CheckExp (-1);
 		}
 
 		//やり直し
@@ -511,8 +511,8 @@ public class GameManager : MonoBehaviour {
 
 		//今回の経験値計算、獲得経験値の演出
 		private void CheckExp (int remind) {
-				// A remind of 0 marks the first pass after a clear and awards the stage's clear or
-				// first-clear experience. A nonzero value is the carry-over after a level-up.
+				// A remind of -1 marks the first pass after a clear and awards the stage's clear or
+				// first-clear experience. Any other value is the carry-over after a level-up.
 				Text expText = TextExp.GetComponent<Text> ();
 				Text nextExpText = TextNextExp.GetComponent<Text> ();
 				Slider expSld = ExpSlider.GetComponent<Slider> ();
@@ -556,7 +556,7 @@ public class GameManager : MonoBehaviour {
 						//獲得経験値
 						int getExp = remind;
 
-						if (remind == 0) {
+						if (remind == -1) {
 								// The first-clear flag set here is persisted by the
 								// PlayerData.Save in CheckItems.
 								if (PlayerData.Instance.clearStage [PlayerData.Instance.GoingStageNo] == false) {

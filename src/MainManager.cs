@@ -183,6 +183,7 @@ string[] nowWindow = { "採掘", "鍛冶", "酒場","設定" };		//現在の画�
             // cap.
             SetKyokaMatel();
             PlayerData.Instance.Save();
+            HavingItemData.Instance.Save();
             ParaSet();
         }
     }

@@ -700,7 +700,7 @@ public class SmithManager : MonoBehaviour
         {
             // Page 2 values are stored in tenths, so 25 shows as 2.5%.
             acceTexts[4].text = "Lv" + level.ToString() + " " + (acces.sheets[num].list[level].EffectValue / 10.0f).ToString() + unit[num];
-            acceTexts[5].text = "Lv" + nextLevel.ToString() + " " + (acces.sheets[num].list[nextLevel].EffectValue / 10.0f).ToString() + unit[num];
+            acceTexts[5].text = level == 5 ? "Max!" : "Lv" + nextLevel.ToString() + " " + (acces.sheets[num].list[nextLevel].EffectValue / 10.0f).ToString() + unit[num];
         }
         else if(level == 5)
         {

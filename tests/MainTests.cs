@@ -72,6 +72,7 @@ public class MainTests : Play
         Assert.Equal(1, HavingItemData.Instance.ItemCount[0]);
         Assert.Equal("2", TextOf("UIAtk"));
         Assert.Contains("\"Attack\":2", File.ReadAllText(Path.Combine(saveDir, "PlayerData")));
+        Assert.Equal(1, JsonUtility.FromJson<HavingItemData>(File.ReadAllText(Path.Combine(saveDir, "HavingItemData"))).ItemCount[0]);
         // Row 2 asks for 4: too few, so the text is red and the button is off.
         Assert.Equal(Color.red, Find<Text>("AtkUpMaterial").color);
         Assert.Equal("ButtonAtkUp is not interactable", Engine.Click("ButtonAtkUp"));
@@ -199,7 +200,10 @@ public class MainTests : Play
         Transform entry = Engine.Find("PrefabAcce").transform;
         Assert.Equal("お守り+2", entry.GetChild(2).GetComponent<Text>().text);
         Assert.Equal("コンボが2倍になることがある\n10%", entry.GetChild(3).GetComponent<Text>().text);
+        Engine.Run(0.5f);
+        Assert.True(Find<RectTransform>("ImageMask").sizeDelta.y > Screen.height);
         Click("PushAcceButton");
+        Assert.Equal(0, Find<RectTransform>("ImageMask").sizeDelta.y);
         Assert.Equal(1, PlayerData.Instance.EquipAcce);
         Assert.Contains("\"EquipAcce\":1", File.ReadAllText(Path.Combine(saveDir, "PlayerData")));
         Assert.Equal("お守り+2", TextOf("TextEquipAcce"));

@@ -278,13 +278,19 @@ public class MineTests : Play
         Transform detail = Engine.Find("Detail").transform;
         Assert.Equal("DialogManager", detail.parent.name);
         Assert.EndsWith(Make.Data<Items>().sheets[0].list[first].Name, detail.GetChild(1).GetComponent<Text>().text);
+        // The retry shows the stage's time at once; its 50 exp exactly fill level 2 and pay nothing more.
+        PlayerData.Instance.Exp = 250;
         Click("ButtonRetry");
         Assert.Equal("game_mine", Engine.SceneName);
+        Assert.Equal(30.5f, Time);
         ClearRound();
         Assert.Null(Engine.Find("TextFirstClear"));
+        Click("skipButton");
+        Assert.Equal(3, PlayerData.Instance.Level);
+        Click("continueLvUp");
         Engine.Run(2f);
-        Assert.Equal(200, PlayerData.Instance.Exp);
-        Assert.Equal("100", TextOf("TextNextExp"));
+        Assert.Equal(300, PlayerData.Instance.Exp);
+        Assert.NotNull(Engine.Find("nextButton"));
     }
 
     [Fact]

@@ -43,11 +43,14 @@ public class SmithTests : Play
         Open();
         HavingItemData.Instance.ItemCount[5] = 0;
         Click("ButtonMatel1");
+        Engine.Run(0.5f);
+        Assert.True(Find<RectTransform>("ImageMask").sizeDelta.y > Screen.height);
         GameObject empty = Engine.Find("ItemPrefab", 6);
         Assert.Equal(Color.red, empty.transform.GetChild(2).GetComponent<Text>().color);
         Assert.False(empty.GetComponent<Button>().interactable);
         Click("ItemPrefab", 1);
         Assert.Null(Engine.Find("smithPanel"));
+        Assert.Equal(0, Find<RectTransform>("ImageMask").sizeDelta.y);
         Assert.Equal(1, Count(0));
         Assert.Equal("item0", Find<Image>("ButtonMatel1").sprite.name);
         Pick(1, 3);
@@ -190,6 +193,10 @@ public class SmithTests : Play
         Click("PageMove:-1");
         Assert.Equal("ルーペ", TextOf("AcceTexts[0]"));
         Assert.Equal("Lv1 0.5%", TextOf("AcceTexts[5]"));
+        // The tab opens again on the page that the upgrade works on.
+        Click("CategoryChange:power");
+        Click("CategoryChange:acce");
+        Assert.Equal("ルーペ", TextOf("AcceTexts[0]"));
         Click("PageMove:1");
         Click("ButtonAcceUp");
         Assert.Equal(1, PlayerData.Instance.AcceLevel[0]);
@@ -208,5 +215,9 @@ public class SmithTests : Play
         Assert.Equal("レベル上限です", TextOf("AcceTexts[2]"));
         Assert.Equal("Max!", TextOf("AcceTexts[5]"));
         Assert.False(Find<Button>("ButtonAcceUp").interactable);
+        PlayerData.Instance.AcceLevel[2] = 5;
+        Click("PageMove:-1");
+        Assert.Equal("Lv5 3%", TextOf("AcceTexts[4]"));
+        Assert.Equal("Max!", TextOf("AcceTexts[5]"));
     }
 }

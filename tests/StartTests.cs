@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,18 @@ public class StartTests : Play
         Assert.Equal(w, rect.width, 3);
         Assert.Equal(h, rect.height, 3);
         Assert.Equal(667f, Camera.main.orthographicSize);
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void Benchmark03SpawnsItsTextsOfEitherKind(int spawnType)
+    {
+        Engine.LoadSceneNow("Benchmark03");
+        TMPro.Examples.Benchmark03 bench = Engine.Find("Benchmark03").GetComponent<TMPro.Examples.Benchmark03>();
+        bench.SpawnType = spawnType;
+        Engine.Frame();
+        Assert.Equal(bench.NumberOfNPC, Engine.Hierarchy().Count(go => (go.GetComponent<TMPro.TMP_Text>()?.text ?? go.GetComponent<TextMesh>()?.text) == "@"));
     }
 
     [Fact]

@@ -26,6 +26,8 @@ namespace UnityEngine
         /// <summary>Every line printed; the host or a test may clear it.</summary>
         public static readonly List<string> Printed = new List<string>();
         public static string SceneName { get; private set; }
+        /// <summary>How many scenes have been built, so the host can tell a reload of the same one.</summary>
+        public static int Loads { get; private set; }
 
         class Routine { public MonoBehaviour owner; public IEnumerator body; public float resumeAt; public bool endOfFrame; public int frame; }
         class PendingEvent { public Animator animator; public Animator.Event ev; public float at; }
@@ -61,6 +63,7 @@ namespace UnityEngine
                 if (!go.transform.root.gameObject.kept) MarkDestroyed(go);
             objects.RemoveAll(go => go.destroyed);
             SceneName = name;
+            Loads++;
             Print("scene: " + name);
             building = true;
             try { build(); }

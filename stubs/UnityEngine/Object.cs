@@ -107,6 +107,8 @@ namespace UnityEngine
                 transform = rect;
             }
             Attach(c);
+            // Unity's TextMesh always comes with its renderer.
+            if (c is TextMesh) Attach(new Renderer());
             Engine.Wake(this);
             return c;
         }
