@@ -59,9 +59,8 @@ public class SoundManager : MonoBehaviour
 
     void Update()
     {
-        // スライダーの値を毎フレーム反映
+        // 鳴っているBGMにスライダーの値を毎フレーム反映（SEは鳴らす時に反映）
         bgmSource.volume = volume.BGM;
-        seSource.volume = volume.SE;
     }
 
     /// <summary>
