@@ -460,8 +460,8 @@ public class GameManager : MonoBehaviour {
 
 		//クリア演出
 		IEnumerator Clear(){
-			//コンボボーナス
-			int comboBonus = maxCombo / 10;
+			//コンボボーナス（途切れていない連鎖も含める）
+			int comboBonus = Mathf.Max (maxCombo, combo) / 10;
 			//演出のための記述
 			ec.Effect ("Finish", new Vector2 (0f, -202f));
 			flashing = true;

@@ -51,6 +51,7 @@ public class ScaleChanger : MonoBehaviour {
     public void CloseMask()
     {
         rect.sizeDelta = new Vector2(width, 0.0f);
+        height = 0.0f;
     }
 
     private void SkipEffect()

@@ -144,7 +144,9 @@ public class SmithManager : MonoBehaviour
                 combi1 = true;
                 combi2Atk = true;
             }
-            if (combi1)
+            // Slot 2 is matched by name whether or not slot 1 was; if slot 1 was not, the else-if
+            // below tries it by type.
+            if (!combi2)
             {
                 if (!combi1Atk && row.Matel2 == matel1)
                 {
@@ -280,7 +282,7 @@ public class SmithManager : MonoBehaviour
                         SetResultPicture(result[i]);
                         break;
                     }
-                    if (i == 0)
+                    if (neary == -1)
                     {
                         near = smithItem.sheets[0].list[result[i]].Point;
                     }

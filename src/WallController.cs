@@ -58,6 +58,12 @@ public class WallController : MonoBehaviour
             objWall.transform.position = objOriginPos + (Vector3)Random.insideUnitCircle * shakePow;
             Wall.transform.position = wallOriginPos + (Vector3)Random.insideUnitCircle * shakePow / 2;
             shakePow -= shakePara;
+            if(shakePow <= 0)
+            {
+                // 揺れ終わったら元の位置に戻す
+                objWall.transform.position = objOriginPos;
+                Wall.transform.position = wallOriginPos;
+            }
         }
     }
 
@@ -136,9 +142,12 @@ public class WallController : MonoBehaviour
     public void Shake(float power)
     {
         firstShakePow = power;
-        // The origins are taken at call time, and the offsets in Update are applied to them.
-        objOriginPos = objWall.transform.position;
-        wallOriginPos = Wall.transform.position;
+        // The origins are taken only at rest, so a shake during a shake keeps the true ones.
+        if(shakePow <= 0)
+        {
+            objOriginPos = objWall.transform.position;
+            wallOriginPos = Wall.transform.position;
+        }
         shakePow = firstShakePow;
     }
 

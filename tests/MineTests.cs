@@ -230,6 +230,12 @@ public class MineTests : Play
         Assert.Equal(Color.red, Combo.color);
         Assert.Equal(450f, Combo.fontSize);
         Assert.Equal(1f, Combo.alpha);
+        // The chain still running at the clear counts: 250 combo pops 10 + 25 prizes, far more than 10 drop.
+        for (int i = 0; i < 200; i++) Engine.Tap(0, -213);
+        PrizeController prize = Controller.GetComponent<PrizeController>();
+        int before = prize.memory;
+        Engine.Run(3f);
+        Assert.True(prize.memory - before > 10);
     }
 
     [Fact]

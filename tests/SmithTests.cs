@@ -71,9 +71,14 @@ public class SmithTests : Play
     [InlineData(2, 11, 4, "srareFrame")]   // types only, exact total 14
     [InlineData(2, 4, 3, "rareFrame")]     // types only, 10 points: the nearest below
     [InlineData(9, 0, -1, "hatenaFrame")]  // nothing matches
-    public void PreviewPicksTheRecipeByNamesThenTypes(int first, int second, int weapon, string frame)
+    [InlineData(14, 11, 4, "srareFrame", 20)] // types only, 18 points: row 3 at 20 is above, row 4 at 14 is the nearest below
+    public void PreviewPicksTheRecipeByNamesThenTypes(int first, int second, int weapon, string frame, int firstGemRecipePoint = 8)
     {
         Open();
+        SmithItemData recipes = ScriptableObject.CreateInstance<SmithItemData>();
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "SmithItemData.json")), recipes);
+        recipes.sheets[0].list[3].Point = firstGemRecipePoint;
+        Engine.Find("Smith").GetComponent<SmithManager>().smithItem = recipes;
         Pick(1, first);
         Pick(2, second);
         Assert.Equal(frame, Find<Image>("ResultFlame").sprite.name);
