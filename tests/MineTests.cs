@@ -230,7 +230,7 @@ public class MineTests : Play
         Assert.Equal(Color.red, Combo.color);
         Assert.Equal(450f, Combo.fontSize);
         Assert.Equal(1f, Combo.alpha);
-        // The chain still running at the clear counts: 250 combo pops 10 + 25 prizes, far more than 10 drop.
+        // The chain still running at the clear counts: 250 combo makes 10 + 25 prize rolls, so more than 10 drop.
         for (int i = 0; i < 200; i++) Engine.Tap(0, -213);
         PrizeController prize = Controller.GetComponent<PrizeController>();
         int before = prize.memory;

@@ -75,10 +75,11 @@ public class SmithTests : Play
     public void PreviewPicksTheRecipeByNamesThenTypes(int first, int second, int weapon, string frame, int firstGemRecipePoint = 8)
     {
         Open();
+        SmithManager smith = Engine.Find("Smith").GetComponent<SmithManager>();
         SmithItemData recipes = ScriptableObject.CreateInstance<SmithItemData>();
-        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "SmithItemData.json")), recipes);
+        JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(smith.smithItem), recipes);
         recipes.sheets[0].list[3].Point = firstGemRecipePoint;
-        Engine.Find("Smith").GetComponent<SmithManager>().smithItem = recipes;
+        smith.smithItem = recipes;
         Pick(1, first);
         Pick(2, second);
         Assert.Equal(frame, Find<Image>("ResultFlame").sprite.name);
